@@ -61,7 +61,7 @@ public class Title : MonoBehaviour
         }
         // These are separate ifs, not else-ifs, so a screen changed by a key above is processed
         // again in the same frame.
-        if (screen == Screens.instruction)
+        if (screen == Screens.instruction || screen == Screens.sources)
         {
             if (Input.GetKeyDown("space")) screen = Screens.main;
         }
