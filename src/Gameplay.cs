@@ -214,14 +214,14 @@ public class Gameplay : MonoBehaviour
 		
 		string seconds = string.Empty;
 		
-		// Splits seconds into minutes; 125.4 gives 2 minutes and "05".
+		// Rounds to whole seconds, then splits off the minutes; 125.4 gives 2 minutes and "05".
+		tempe = Mathf.Round(tempe);
 		while(tempe >= 60)
 		{
 			minutes++;
 			tempe -= 60;
 		}
 		
-		// Rounding happens after the padding test, so 9.6 shows as "010".
 		if(tempe < 10) seconds = "0" + Mathf.Round(tempe);
 		else seconds = "" + Mathf.Round(tempe);
 		

@@ -129,6 +129,14 @@ public class Rules : Session
     }
 
     [Fact]
+    public void TheClockRoundsBeforeItSplitsOffTheMinutes()
+    {
+        Play(true);
+        Assert.Contains("| \"0:10\" |", Step("479"));
+        Assert.Contains("| \"1:00\" |", Step("2500"));
+    }
+
+    [Fact]
     public void FuelBackInsideTenSecondsCancelsTheLoss()
     {
         Gameplay gameplay = Play(true);
