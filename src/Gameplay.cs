@@ -222,8 +222,8 @@ public class Gameplay : MonoBehaviour
 			tempe -= 60;
 		}
 		
-		if(tempe < 10) seconds = "0" + Mathf.Round(tempe);
-		else seconds = "" + Mathf.Round(tempe);
+		if(tempe < 10) seconds = "0" + tempe;
+		else seconds = "" + tempe;
 		
 		GUI.Label(new Rect(5, 5, 100, 20), "" + minutes + ":" + seconds);
 	}
