@@ -55,15 +55,33 @@ public class Title : MonoBehaviour
         {
             if (Input.GetKeyDown("p")) Application.LoadLevel("gameplay");
             else if (Input.GetKeyDown("f")) screen = Screens.instruction;
-            else if (Input.GetKeyDown("e")) screen = Screens.credits;
-            else if (Input.GetKeyDown("c")) screen = Screens.sources;
+            else if (Input.GetKeyDown("e"))
+            {
+                screen = Screens.credits;
+                gameMusic.Stop();
+                menuMusic.Play();
+            }
+            else if (Input.GetKeyDown("c"))
+            {
+                screen = Screens.sources;
+                gameMusic.Stop();
+                menuMusic.Play();
+            }
             else if (Input.GetKeyDown("q")) Application.Quit();
         }
         // These are separate ifs, not else-ifs, so a screen changed by a key above is processed
         // again in the same frame.
         if (screen == Screens.instruction || screen == Screens.sources)
         {
-            if (Input.GetKeyDown("space")) screen = Screens.main;
+            if (Input.GetKeyDown("space"))
+            {
+                if (screen == Screens.sources)
+                {
+                    gameMusic.Play();
+                    menuMusic.Stop();
+                }
+                screen = Screens.main;
+            }
         }
         if (screen == Screens.credits)
         {
@@ -76,6 +94,8 @@ public class Title : MonoBehaviour
                 {
                     credPage = 0;
                     screen = Screens.main;
+                    gameMusic.Play();
+                    menuMusic.Stop();
                 }
             }
         }
@@ -98,7 +118,7 @@ public class Title : MonoBehaviour
         }
         else if (screen == Screens.credits)
         {
-            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), credScreenImg0);
+            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), credPage == 0 ? credScreenImg0 : credScreenImg1);
         }
         else if (screen == Screens.sources)
         {

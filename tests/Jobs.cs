@@ -44,7 +44,7 @@ public class Jobs : Session
         Assert.StartsWith("Title: Instructions", Step("f"));
         Assert.StartsWith("Title: Title Screen", Step("space"));
         Assert.StartsWith("Title: Credits", Step("e"));
-        Assert.StartsWith("Title: Credits", Step("space"));
+        Assert.StartsWith("Title: Sources", Step("space"));
         Assert.StartsWith("Title: Title Screen", Step("space"));
         Assert.StartsWith("Title: Sources", Step("c"));
         Assert.StartsWith("Title: Title Screen", Step("space"));
