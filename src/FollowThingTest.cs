@@ -15,9 +15,8 @@ public class FollowThingTest : MonoBehaviour
     public void Update()
     {
         transform.localPosition = target.position * (float)sensitivity;
-        int z = 0;
         Vector3 temp = transform.localPosition;
-        temp.z = z;
+        temp.z = 0;
         transform.localPosition = temp;
     }
 }

@@ -60,10 +60,8 @@ public class HammerScript : MonoBehaviour
 		// and between them the angle is interpolated linearly.
 		if(transform.localPosition.y > upperRotHeight)
 		{
-			int temp = 0;
-			
 			Vector3 angles = transform.localEulerAngles;
-			angles.x = temp;
+			angles.x = 0;
 			transform.localEulerAngles = angles;
 		}
 		else if(transform.localPosition.y >= lowerRotHeight)
@@ -79,10 +77,8 @@ public class HammerScript : MonoBehaviour
 		}
 		else
 		{
-			int temp = 90;
-			
 			Vector3 angles = transform.localEulerAngles;
-			angles.x = temp;
+			angles.x = 90;
 			transform.localEulerAngles = angles;
 		}
 	}

@@ -51,9 +51,8 @@ public class HandScript : MonoBehaviour
                 // first and written back.
                 float z = transform.localPosition.z;
                 transform.localPosition = handHolder.position * 15 + new Vector3((float)xOffset, -21, 0);
-                float z2 = z;
                 Vector3 temp = transform.localPosition;
-                temp.z = z2;
+                temp.z = z;
                 transform.localPosition = temp;
             }
         }

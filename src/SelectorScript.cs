@@ -38,9 +38,8 @@ public class SelectorScript : MonoBehaviour
             float z = transform.position.z;
             // The holder position overwrites z, so the cursor's own z is restored after scaling.
             transform.position = handHolder.position * 15 - new Vector3(0, 17, 0);
-            float z2 = z;
             Vector3 temp = transform.position;
-            temp.z = z2;
+            temp.z = z;
             transform.position = temp;
         }
 

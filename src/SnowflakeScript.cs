@@ -50,9 +50,8 @@ public class SnowflakeScript : MonoBehaviour
             // The flake tracks the hand, but its local z is forced to 0 so it stays on the
             // conveyor plane.
             transform.position = hand.position;
-            int z = 0;
             Vector3 temp = transform.localPosition;
-            temp.z = z;
+            temp.z = 0;
             transform.localPosition = temp;
         }
     }
