@@ -285,10 +285,10 @@ public class Gameplay : MonoBehaviour
 	
 	public Color HexToDecimalColour(int[] colour)
 	{//changes colors from the 255 format to the 0-1 format
-		float red = (float)colour[0];
-		float gren = (float)colour[1];
-		float blue = (float)colour[2];
+		float red = colour[0];
+		float green = colour[1];
+		float blue = colour[2];
 		
-		return new Color(red/255, gren/255, blue/255, 1);
+		return new Color(red/255, green/255, blue/255, 1);
 	}
 }
