@@ -35,7 +35,7 @@ public class ConveyerScript : MonoBehaviour
 			{
 				// Junk chance grows with material: 25% empty, 50% at 100 material, rolled
 				// separately for each spawn point.
-				if(Random.Range(0, 100) > 25 + 25 * gameplay.material / 100)
+				if(Random.Range(0, 100) > junkChance + 25 * gameplay.material / 100)
 				{
 					MakeSnowflake(Random.Range(0, snowflakes.Count), spwn.transform);
 				}

@@ -107,7 +107,7 @@ public class Title : MonoBehaviour
         {
             // Fixed-size title art of 1900 by 768, shifted 300 pixels left, not scaled to the
             // window.
-            GUI.DrawTexture(new Rect(-300, 0, 1900, 400 + 368), titleScreenImage);
+            GUI.DrawTexture(new Rect(-300, 0, 1900, 768), titleScreenImage);
 
             if (writeKonamiEasterEgg)
                 GUI.Label(new Rect(5, Screen.height - 37, 300, 32), "Haha, really?", easterStyle);
