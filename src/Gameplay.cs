@@ -208,22 +208,22 @@ public class Gameplay : MonoBehaviour
 		}
 	}
 	
-	public void DrawTime(float tempe)
+	public void DrawTime(float time)
 	{
 		int minutes = 0;
 		
 		string seconds = string.Empty;
 		
 		// Rounds to whole seconds, then splits off the minutes; 125.4 gives 2 minutes and "05".
-		tempe = Mathf.Round(tempe);
-		while(tempe >= 60)
+		time = Mathf.Round(time);
+		while(time >= 60)
 		{
 			minutes++;
-			tempe -= 60;
+			time -= 60;
 		}
 		
-		if(tempe < 10) seconds = "0" + tempe;
-		else seconds = "" + tempe;
+		if(time < 10) seconds = "0" + time;
+		else seconds = "" + time;
 		
 		GUI.Label(new Rect(5, 5, 100, 20), "" + minutes + ":" + seconds);
 	}

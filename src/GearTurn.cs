@@ -18,13 +18,13 @@ public class GearTurn : MonoBehaviour
 	
 	public void Update()
 	{
-		int num = 1;
+		int sign = 1;
 		
-		if(direction == Direction.counterclockwise) num *= -1;
+		if(direction == Direction.counterclockwise) sign *= -1;
 		
 		// Speed grows by a quarter per level and with material; at level 1 and 50 material the
 		// factor is 0.75 + 0.25 + 0.5 = 1.5, so 135 degrees per second.
 		double actualSpeed = 0.75 + 0.25 * gameplay.level + gameplay.material / 100;
-		transform.Rotate(0, 0, (float)(num * speed * actualSpeed * 90 * Time.deltaTime));
+		transform.Rotate(0, 0, (float)(sign * speed * actualSpeed * 90 * Time.deltaTime));
 	}
 }

@@ -49,13 +49,13 @@ public class SelectorScript : MonoBehaviour
         title.handPos = new Vector2(screenPos.x, Screen.height - screenPos.y);
 
         // 64 by 64 hit box matching the drawn hand icon, anchored at its top-left corner.
-        Rect thingy = new Rect(screenPos.x, Screen.height - screenPos.y, 64, 64);
+        Rect handRect = new Rect(screenPos.x, Screen.height - screenPos.y, 64, 64);
         bool wasClicking = false;
         if (title.screen == Title.Screens.main)
         {
             foreach (Rect rect in title.rects)
             {
-                if (RectOverlap(thingy, rect))
+                if (RectOverlap(handRect, rect))
                 {
                     selectTimer -= Time.deltaTime;
                     wasClicking = true;
@@ -74,7 +74,7 @@ public class SelectorScript : MonoBehaviour
         else if (title.screen == Title.Screens.credits || title.screen == Title.Screens.sources)
         {
             // On these screens the back button is the 64 by 64 square in the top-left corner.
-            if (RectOverlap(thingy, new Rect(0, 0, 64, 64)))
+            if (RectOverlap(handRect, new Rect(0, 0, 64, 64)))
             {
                 selectTimer -= Time.deltaTime;
                 wasClicking = true;
@@ -90,7 +90,7 @@ public class SelectorScript : MonoBehaviour
         }
         else if (title.screen == Title.Screens.instruction)
         {
-            if (RectOverlap(thingy, new Rect(0, 0, 64, 64)))
+            if (RectOverlap(handRect, new Rect(0, 0, 64, 64)))
             {
                 selectTimer -= Time.deltaTime;
                 wasClicking = true;
