@@ -40,11 +40,11 @@ public class GameOver : MonoBehaviour
 		{
 			foreach(char i in Input.inputString)
 			{
-				if (i == "\b"[0])
+				if (i == '\b')
 				{
 					if (newName.Length != 0) newName = newName.Substring(0, newName.Length - 1);
 				}
-				else if ((i == "\n"[0]) || (i == "\r"[0]))
+				else if ((i == '\n') || (i == '\r'))
 				{
 					print(newName.Length);
 					// A score is saved only once exactly three initials are entered; enter with
